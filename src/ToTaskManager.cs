@@ -305,7 +305,7 @@ namespace GalnoNor.N3DSCameraToolbox
 
 							// An unknown resolution, or Stretch mode, fills the whole 400×240
 							// frame.
-							if (Task.Resolution == Size.Empty || Options.CurrentStretchMode == ToOptions.StretchMode.Stretch)
+							if (Task.Resolution == Size.Empty || Options.CurrentStretchMode == ToOptions.StretchMode.Fill)
 							{
 								Target = new Rectangle(0, 0, 400, 240);
 							}
@@ -449,7 +449,7 @@ namespace GalnoNor.N3DSCameraToolbox
 
 							Rectangle Target;
 
-							if (Task.Resolution == Size.Empty || Options.CurrentStretchMode == ToOptions.StretchMode.Stretch)
+							if (Task.Resolution == Size.Empty || Options.CurrentStretchMode == ToOptions.StretchMode.Fill)
 							{
 								Target = new Rectangle(0, 0, 400, 240);
 							}
@@ -619,7 +619,7 @@ namespace GalnoNor.N3DSCameraToolbox
 
 							Rectangle Target;
 
-							if (Task.Resolution == Size.Empty || Options.CurrentStretchMode == ToOptions.StretchMode.Stretch)
+							if (Task.Resolution == Size.Empty || Options.CurrentStretchMode == ToOptions.StretchMode.Fill)
 							{
 								Target = new Rectangle(0, 0, 400, 240);
 							}
@@ -784,7 +784,7 @@ namespace GalnoNor.N3DSCameraToolbox
 
 							Rectangle Target;
 
-							if (Task.Resolution == Size.Empty || Options.CurrentStretchMode == ToOptions.StretchMode.Stretch)
+							if (Task.Resolution == Size.Empty || Options.CurrentStretchMode == ToOptions.StretchMode.Fill)
 							{
 								Target = new Rectangle(0, 0, 400, 240);
 							}
