@@ -186,6 +186,7 @@ namespace GalnoNor.N3DSCameraToolbox
                 Manager.Options.AudioChannel = OptionsDlg.AudioChannel;
                 Manager.Options.AudioBitRate = OptionsDlg.AudioBitRate;
                 Manager.Options.AudioSampleRate = OptionsDlg.AudioSampleRate;
+                Manager.Options.SaveOptions();
             }
         }
 
