@@ -87,7 +87,8 @@ namespace GalnoNor.N3DSCameraToolbox
             }
             this.bsConversionTask.ResetBindings(false);
             this.dgvMain.ClearSelection();
-            this.dgvMain.Rows[selection[1]].Cells[0].Selected = true;
+            // The combined task keeps its place, one row higher when the removed row stood above it.
+            this.dgvMain.Rows[selection[1] > selection[0] ? selection[1] - 1 : selection[1]].Cells[0].Selected = true;
         }
 
         private void tsbSwitch_Click(object sender, EventArgs e)
