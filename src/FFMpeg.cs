@@ -189,15 +189,16 @@ namespace GalnoNor.N3DSCameraToolbox
         }
 
 		/// <summary>
-		/// The output frame size is the region size and it is then padded onto the full resolution
-		/// at the region's offset; the other overloads drop audio with -an or crop first.
+		/// The picture is scaled to the region size first in the filter chain and then padded onto
+		/// the full resolution at the region's offset; the other overloads drop audio with -an or
+		/// crop after scaling.
 		/// </summary>
 		public static bool Convert(string inputFilename, string outputFilename, Size resolution, Rectangle region, float frameRate, int quality, int channel, int audioBitRate, int sample, TimeSpan start, TimeSpan length)
         {
             CurrentTime = TimeSpan.Zero;
             // The format string uses hh:mm:ss, so fractions of a second in start and length are
             // dropped.
-            return RunFFMpeg(string.Format("-y -i \"{0}\" -s {1}x{2} -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf pad={5}:{6}:{7}:{8}:black -acodec adpcm_ima_wav -ac {9} -b:a {10}k -ar {11} -ss {12:hh\\:mm\\:ss} -t {13:hh\\:mm\\:ss} \"{14}\"",
+            return RunFFMpeg(string.Format("-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},pad={5}:{6}:{7}:{8}:black -acodec adpcm_ima_wav -ac {9} -b:a {10}k -ar {11} -ss {12:hh\\:mm\\:ss} -t {13:hh\\:mm\\:ss} \"{14}\"",
                 inputFilename, region.Width, region.Height, frameRate, quality, resolution.Width, resolution.Height, region.Left, region.Top, channel, audioBitRate, sample, start, length, outputFilename),
                 ConvertHandler);
         }
@@ -205,7 +206,7 @@ namespace GalnoNor.N3DSCameraToolbox
         public static bool Convert(string inputFilename, string outputFilename, Size resolution, Rectangle region, float frameRate, int quality, TimeSpan start, TimeSpan length)
         {
             CurrentTime = TimeSpan.Zero;
-            return RunFFMpeg(string.Format("-y -i \"{0}\" -s {1}x{2} -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf pad={5}:{6}:{7}:{8}:black -an -ss {9:hh\\:mm\\:ss} -t {10:hh\\:mm\\:ss} \"{11}\"",
+            return RunFFMpeg(string.Format("-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},pad={5}:{6}:{7}:{8}:black -an -ss {9:hh\\:mm\\:ss} -t {10:hh\\:mm\\:ss} \"{11}\"",
                 inputFilename, region.Width, region.Height, frameRate, quality, resolution.Width, resolution.Height, region.Left, region.Top, start, length, outputFilename),
                 ConvertHandler);
         }
@@ -213,7 +214,7 @@ namespace GalnoNor.N3DSCameraToolbox
         public static bool Convert(string inputFilename, string outputFilename, Size resolution, Rectangle crop, Rectangle region, float frameRate, int quality, int channel, int audioBitRate, int sample, TimeSpan start, TimeSpan length)
         {
             CurrentTime = TimeSpan.Zero;
-            return RunFFMpeg(string.Format("-y -i \"{0}\" -s {1}x{2} -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf crop={5}:{6}:{7}:{8},pad={9}:{10}:{11}:{12}:black -acodec adpcm_ima_wav -ac {13} -b:a {14}k -ar {15} -ss {16:hh\\:mm\\:ss} -t {17:hh\\:mm\\:ss} \"{18}\"",
+            return RunFFMpeg(string.Format("-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},crop={5}:{6}:{7}:{8},pad={9}:{10}:{11}:{12}:black -acodec adpcm_ima_wav -ac {13} -b:a {14}k -ar {15} -ss {16:hh\\:mm\\:ss} -t {17:hh\\:mm\\:ss} \"{18}\"",
                 inputFilename, region.Width, region.Height, frameRate, quality, crop.Width, crop.Height, crop.Left, crop.Top, resolution.Width, resolution.Height, region.Left, region.Top, channel, audioBitRate, sample, start, length, outputFilename),
                 ConvertHandler);
         }
@@ -221,7 +222,7 @@ namespace GalnoNor.N3DSCameraToolbox
         public static bool Convert(string inputFilename, string outputFilename, Size resolution, Rectangle crop, Rectangle region, float frameRate, int quality, TimeSpan start, TimeSpan length)
         {
             CurrentTime = TimeSpan.Zero;
-            return RunFFMpeg(string.Format("-y -i \"{0}\" -s {1}x{2} -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf crop={5}:{6}:{7}:{8},pad={9}:{10}:{11}:{12}:black -an -ss {13:hh\\:mm\\:ss} -t {14:hh\\:mm\\:ss} \"{15}\"",
+            return RunFFMpeg(string.Format("-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},crop={5}:{6}:{7}:{8},pad={9}:{10}:{11}:{12}:black -an -ss {13:hh\\:mm\\:ss} -t {14:hh\\:mm\\:ss} \"{15}\"",
                 inputFilename, region.Width, region.Height, frameRate, quality, crop.Width, crop.Height, crop.Left, crop.Top, resolution.Width, resolution.Height, region.Left, region.Top, start, length, outputFilename),
                 ConvertHandler);
         }

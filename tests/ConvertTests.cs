@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace GalnoNor.N3DSCameraToolbox.Tests
+{
+    public class ConvertTests
+    {
+        /// <summary>A manager whose options point at a new, empty target folder.</summary>
+        public static ToTaskManager Manager(params string[] clips)
+        {
+            var manager = new ToTaskManager();
+            manager.Options.CurrentTargetDirectoryMode = ToOptions.TargetDirectoryMode.Dictionary;
+            manager.Options.TargetDirectory = Path.Combine(Clips.Folder, Guid.NewGuid().ToString("N"));
+            manager.Options.Prefix = "TST";
+            manager.Add(clips);
+            return manager;
+        }
+
+        /// <summary>Runs the conversion to its end; one that hangs, as on a message box, is stopped.</summary>
+        public static void Convert(ToTaskManager manager)
+        {
+            using (var finished = new ManualResetEventSlim())
+            {
+                manager.TaskFinished += delegate { finished.Set(); };
+                manager.Start();
+                bool done = finished.Wait(TimeSpan.FromMinutes(2));
+                if (!done)
+                    manager.Stop();
+                Assert.True(done, "conversion hung: " + string.Join("\n", FFMpeg.Log.Where(l => l != null).Reverse().Take(5)));
+            }
+        }
+
+        /// <summary>ffprobe's codec and size of each stream, one line each.</summary>
+        public static string[] Streams(string filename)
+        {
+            return Clips.Run("ffprobe", string.Format("-v error -show_entries stream=codec_name,width,height -of csv=p=0 \"{0}\"", filename))
+                .Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        [Fact]
+        public void TwoDGivesOneFittedMjpegStreamWithImaAdpcmAudioNumberedAfterTheFilesThere()
+        {
+            ToTaskManager manager = Manager(Clips.Make("c640.avi", 640, 480, 2));
+
+            Convert(manager);
+            Convert(manager);
+
+            string first = Path.Combine(manager.Options.TargetDirectory, "TST_0001.avi");
+            Assert.Equal(new[] { "mjpeg,400,240", "adpcm_ima_wav" }, Streams(first));
+            Assert.True(File.Exists(Path.Combine(manager.Options.TargetDirectory, "TST_0002.avi")));
+        }
+
+        [Fact]
+        public void EveryThreeDModeGivesTwoVideoStreams()
+        {
+            ToTaskManager manager = Manager(Clips.Make("sbs.avi", 1280, 480, 2), Clips.Make("tb.avi", 640, 960, 2),
+                Clips.Make("c640.avi", 640, 480, 2), Clips.Make("left.avi", 320, 240, 2));
+            manager.Tasks[0].Mode = ToVideoTask.VideoMode.LeftRight;
+            manager.Tasks[1].Mode = ToVideoTask.VideoMode.TopBottom;
+            manager.Combine(manager.Tasks[2], manager.Tasks[3]);
+
+            Convert(manager);
+
+            foreach (string part in new[] { "TST_0001.avi", "TST_0002.avi", "TST_0003.avi" })
+                Assert.Equal(new[] { "mjpeg,400,240", "adpcm_ima_wav", "mjpeg,400,240" }, Streams(Path.Combine(manager.Options.TargetDirectory, part)));
+        }
+
+        [Fact]
+        public void AClipLongerThanNineFiftyNineIsCutIntoTwoParts()
+        {
+            ToTaskManager manager = Manager(Clips.Make("long.avi", 32, 24, 605, 1));
+            manager.Options.VideoFrameRate = 1;
+
+            Convert(manager);
+
+            Assert.Equal(new[] { "TST_0001.avi", "TST_0002.avi" }, Directory.GetFiles(manager.Options.TargetDirectory).Select(Path.GetFileName).OrderBy(n => n));
+        }
+    }
+}
