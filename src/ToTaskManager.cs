@@ -954,7 +954,8 @@ namespace GalnoNor.N3DSCameraToolbox
 			catch (Exception)
 			{
 				// Kills any running FFmpeg process, and the log is written to application data so
-				// a crash can be looked into. CurrentPass is not set to 3 here.
+				// a crash can be looked into; a copy of the log is written, because after Stop the
+				// killed process may still be adding its last lines. CurrentPass is not set to 3 here.
 				FFMpeg.Kill();
 
 				IsConverting = false;
@@ -965,7 +966,7 @@ namespace GalnoNor.N3DSCameraToolbox
 
 				try
 				{
-					foreach (string line in FFMpeg.Log)
+					foreach (string line in FFMpeg.Log.ToArray())
 					{
 						outputFile.WriteLine(line);
 					}
