@@ -1,0 +1,71 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Xunit;
+
+namespace GalnoNor.N3DSCameraToolbox.Tests
+{
+    public class ManagerTests
+    {
+        [Fact]
+        public void RemoveTakesOutATaskAndNewEmptiesTheList()
+        {
+            var manager = new ToTaskManager();
+            manager.Add(new[] { Clips.Make("left.avi", 320, 240, 2), Clips.Make("right.avi", 320, 240, 3) });
+
+            manager.Remove(manager.Tasks[0]);
+            Assert.Equal(Clips.Make("right.avi", 320, 240, 3), Assert.Single(manager.Tasks).Filename);
+            manager.New();
+            Assert.Empty(manager.Tasks);
+        }
+
+        [Fact]
+        public void StopEndsFFMpegAndTheThreadWhileNewAndRemoveWaitForTheEnd()
+        {
+            ToTaskManager manager = ConvertTests.Manager(Clips.Make("long.avi", 32, 24, 605, 1));
+            manager.Options.VideoFrameRate = 30;
+            int[] converters = null;
+            manager.Start();
+            Assert.True(SpinWait.SpinUntil(() => manager.IsConverting && (converters = Process.GetProcessesByName("ffmpeg").Select(p => p.Id).ToArray()).Length > 0, TimeSpan.FromSeconds(30)));
+            var thread = (Thread)typeof(ToTaskManager).GetField("ConvertThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+
+            manager.New();
+            manager.Remove(manager.Tasks[0]);
+            Assert.Single(manager.Tasks);
+            manager.Stop();
+
+            Assert.False(manager.IsConverting);
+            Assert.True(thread.Join(TimeSpan.FromSeconds(10)));
+            Assert.True(SpinWait.SpinUntil(() => !Process.GetProcessesByName("ffmpeg").Any(p => converters.Contains(p.Id)), TimeSpan.FromSeconds(10)));
+        }
+
+        [Fact]
+        public void SDCardModeCopiesThePartToTheCardFolderAndDeletesTheTempCopy()
+        {
+            string working = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Clips.Folder;
+            string card = "T:\\DCIM\\100TESTS";
+            try
+            {
+                ToTaskManager manager = ConvertTests.Manager(Clips.Make("left.avi", 320, 240, 2));
+                manager.Options.CurrentTargetDirectoryMode = ToOptions.TargetDirectoryMode.SDCard;
+                manager.Options.SDCardDrive = "T";
+                manager.Options.SDCardFolder = "100TESTS";
+
+                ConvertTests.Convert(manager);
+
+                Assert.Equal(new[] { "mjpeg,400,240", "adpcm_ima_wav" }, ConvertTests.Streams(Path.GetFullPath(Path.Combine(card, "TST_0001.avi"))));
+                Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "TST_0001.avi")));
+            }
+            finally
+            {
+                if (Directory.Exists(card))
+                    Directory.Delete(card, true);
+                Environment.CurrentDirectory = working;
+            }
+        }
+    }
+}
