@@ -334,6 +334,14 @@ namespace GalnoNor.N3DSCameraToolbox
             }
         }
 
+        private void dgvMain_DataError(object sender, DataGridViewDataErrorEventArgs e)
+        {
+            // Mono's grid does not raise CellParsing, so a mode name or text that is no time ends
+            // here; dropping the edit leaves the cell with the task's value (the mode picked in
+            // the list is already written by cbb_SelectionChangeCommitted).
+            dgvMain.CancelEdit();
+        }
+
         private void dgvMain_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
             if (dgvMain.Columns[dgvMain.CurrentCell.ColumnIndex] == dgvckbcDoubleSize && dgvMain.IsCurrentCellDirty)

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -41,6 +42,32 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
                 ToVideoTask task = Assert.Single(page.Manager.Tasks);
                 Assert.Equal(ToVideoTask.VideoMode.Combine, task.Mode);
                 Assert.True(grid.Rows[0].Cells[0].Selected);
+            }
+        }
+
+        static void Edit(DataGridView grid, int row, int column, string text)
+        {
+            grid.CurrentCell = grid.Rows[row].Cells[column];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+            grid.EndEdit();
+        }
+
+        [Fact]
+        public void EditingStartInTheGridTrimsTheTaskAndTextThatIsNoTimeKeepsIt()
+        {
+            var page = new ToN3DSPage();
+            page.Manager.Add(new[] { Clips.Make("right.avi", 320, 240, 3) });
+            using (Show(page))
+            {
+                var grid = (DataGridView)page.Controls["dgvMain"];
+
+                Edit(grid, 0, 3, "00:00:01.5");
+                Edit(grid, 0, 3, "soon");
+
+                Assert.Equal(TimeSpan.FromSeconds(1.5), page.Manager.Tasks[0].Start);
+                Assert.False(grid.IsCurrentCellInEditMode);
+                Assert.Equal("00:00:01.500", grid.Rows[0].Cells[3].FormattedValue);
             }
         }
 
