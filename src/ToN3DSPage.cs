@@ -462,7 +462,12 @@ namespace GalnoNor.N3DSCameraToolbox
 
         private void tsbHelp_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start("http://help.studio.example/N3DSCameraToolbox/Help/");
+            // Mono's shell execute opens no URL, so under Mono the desktop's opener is started.
+            string help = "http://help.studio.example/N3DSCameraToolbox/Help/";
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                System.Diagnostics.Process.Start("xdg-open", help);
+            else
+                System.Diagnostics.Process.Start(help);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -101,6 +102,30 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             Assert.Equal(Clips.Folder, options.TargetDirectory);
             Assert.Equal(15, options.VideoFrameRate);
             Assert.Equal(1, options.AudioChannel);
+        }
+
+        [Fact]
+        public void HelpHandsTheHelpPageToTheDesktopsOpener()
+        {
+            string bin = Path.Combine(Clips.Folder, "bin"), opened = Path.Combine(Clips.Folder, "opened.txt");
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > '" + opened + "'\n");
+            Clips.Run("chmod", "+x " + Path.Combine(bin, "xdg-open"));
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+            try
+            {
+                var page = new ToN3DSPage();
+                using (Show(page))
+                    Click(page, "tsbHelp");
+
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => File.Exists(opened) && new FileInfo(opened).Length > 0, TimeSpan.FromSeconds(10)));
+                Assert.StartsWith("http://", File.ReadAllText(opened));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
     }
 }
