@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Resources;
 using System.Windows.Forms;
 using Xunit;
 
@@ -21,9 +24,82 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             return form;
         }
 
+        /// <summary>Acts on the first visible form that matches once it is shown, as in a modal loop.</summary>
+        static void Answer(Func<Form, bool> match, Action<Form> act)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
+                if (form == null)
+                    return;
+                timer.Stop();
+                act(form);
+            };
+            timer.Start();
+        }
+
+        static IEnumerable<Control> All(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        static void Follow(FinishDialog dialog, string link)
+        {
+            var label = (LinkLabel)dialog.Controls[link];
+            typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(label, new object[] { new LinkLabelLinkClickedEventArgs(label.Links[0]) });
+        }
+
         static void Click(ToN3DSPage page, string button)
         {
             ((ToolStrip)page.Controls["tsMain"]).Items[button].PerformClick();
+        }
+
+        [Fact]
+        public void TheStartOpensTheMainWindowWithTheConversionPage()
+        {
+            string shown = null;
+            Answer(f => f.Controls.OfType<ToN3DSPage>().Any(), f =>
+            {
+                ToN3DSPage page = f.Controls.OfType<ToN3DSPage>().Single();
+                var status = (StatusStrip)page.Controls["ssMain"];
+                shown = string.Join(" ", page.Dock, ((ToolStrip)page.Controls["tsMain"]).Items.OfType<ToolStripButton>().Count(), page.Controls["dgvMain"] is DataGridView,
+                    status.Items.OfType<ToolStripProgressBar>().Count(), status.Items.Cast<ToolStripItem>().Count(i => i.Text.EndsWith("00:00:00")));
+                f.Close();
+            });
+
+            typeof(ToN3DSPage).Assembly.EntryPoint.Invoke(null, null);
+
+            // Docked page, ten toolbar buttons, the grid, two progress bars and two remaining times.
+            Assert.Equal("Fill 10 True 2 2", shown);
+        }
+
+        [Fact]
+        public void FinishDialogShowsTheSuggestionsAndSavesTheLog()
+        {
+            FFMpeg.Log.Clear();
+            FFMpeg.Log.AddRange(new[] { "first line", "last line" });
+            string saved = Path.Combine(Clips.Folder, "saved.log"), shown = null;
+            Answer(f => f.GetType().Name == "MessageBoxForm", f =>
+            {
+                shown = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                f.Close();
+            });
+
+            using (var dialog = new FinishDialog())
+            {
+                dialog.Show();
+                Follow(dialog, "lklCant");
+                Answer(f => All(f).Any(c => c is ComboBox && c.Text == "FFMpeg.log"), f =>
+                {
+                    All(f).First(c => c is ComboBox && c.Text == "FFMpeg.log").Text = saved;
+                    ((Button)All(f).First(c => c is Button && c.Text == "Save")).PerformClick();
+                });
+                Follow(dialog, "lklSaveLog");
+            }
+
+            Assert.Equal(new ResourceManager("GalnoNor.N3DSCameraToolbox.Resource", typeof(FFMpeg).Assembly).GetString("FinishDialog_SuggestionString"), shown);
+            Assert.Equal(new[] { "first line", "last line" }, File.ReadAllLines(saved));
         }
 
         [Fact]
@@ -77,24 +153,17 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         {
             var page = new ToN3DSPage();
             page.Manager.Options.TargetDirectory = Clips.Folder;
-            var timer = new Timer { Interval = 200 };
-            timer.Tick += delegate
+            Answer(f => f is OptionsDialog, f =>
             {
-                OptionsDialog dialog = Application.OpenForms.OfType<OptionsDialog>().FirstOrDefault();
-                if (dialog == null || !dialog.Visible)
-                    return;
-                timer.Stop();
+                var dialog = (OptionsDialog)f;
                 dialog.Prefix = "xyz";
                 dialog.SDCardFolder = "321ZYXWV";
                 dialog.VideoFrameRate = 15;
                 dialog.AudioChannel = 1;
                 ((Button)dialog.AcceptButton).PerformClick();
-            };
+            });
             using (Show(page))
-            {
-                timer.Start();
                 Click(page, "tsbOptions");
-            }
 
             ToOptions options = new ToTaskManager().Options;
             Assert.Equal("XYZ", options.Prefix);
