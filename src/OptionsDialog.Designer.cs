@@ -279,7 +279,6 @@ namespace GalnoNor.N3DSCameraToolbox
             // 
             // btnOK
             // 
-            this.btnOK.DialogResult = DialogResult.OK;
             resources.ApplyResources(this.btnOK, "btnOK");
             this.btnOK.Name = "btnOK";
             this.btnOK.UseVisualStyleBackColor = true;

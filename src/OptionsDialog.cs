@@ -135,9 +135,10 @@ namespace GalnoNor.N3DSCameraToolbox
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // Resetting DialogResult keeps the dialog open; otherwise the OK button would close it
-            // with OK.
-            if (!ValidateOptions()) DialogResult = DialogResult.None;
+            // The dialog closes with OK only when the options are valid and stays open on a
+            // mistake. The button sets no DialogResult of its own: Mono closes a dialog as soon
+            // as one is set, and resetting it to None afterwards does not keep it open.
+            DialogResult = ValidateOptions() ? DialogResult.OK : DialogResult.None;
         }
         /// <summary>
         /// The current selections are valid

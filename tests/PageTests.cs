@@ -44,6 +44,17 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
 
+        /// <summary>The text of Mono's message box.</summary>
+        static string Message(Form box)
+        {
+            return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+        }
+
+        static string Resource(string name)
+        {
+            return new ResourceManager("GalnoNor.N3DSCameraToolbox.Resource", typeof(FFMpeg).Assembly).GetString(name);
+        }
+
         static void Follow(FinishDialog dialog, string link)
         {
             var label = (LinkLabel)dialog.Controls[link];
@@ -82,7 +93,7 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             string saved = Path.Combine(Clips.Folder, "saved.log"), shown = null;
             Answer(f => f.GetType().Name == "MessageBoxForm", f =>
             {
-                shown = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                shown = Message(f);
                 f.Close();
             });
 
@@ -98,7 +109,7 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
                 Follow(dialog, "lklSaveLog");
             }
 
-            Assert.Equal(new ResourceManager("GalnoNor.N3DSCameraToolbox.Resource", typeof(FFMpeg).Assembly).GetString("FinishDialog_SuggestionString"), shown);
+            Assert.Equal(Resource("FinishDialog_SuggestionString"), shown);
             Assert.Equal(new[] { "first line", "last line" }, File.ReadAllLines(saved));
         }
 
@@ -149,22 +160,34 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         }
 
         [Fact]
-        public void OptionsAcceptedInTheDialogAreReadBackAtTheNextStart()
+        public void OptionsStayOpenOnAMistakeAndWhatOKAcceptsIsReadBackAtTheNextStart()
         {
             var page = new ToN3DSPage();
             page.Manager.Options.TargetDirectory = Clips.Folder;
+            string message = null;
             Answer(f => f is OptionsDialog, f =>
             {
                 var dialog = (OptionsDialog)f;
-                dialog.Prefix = "xyz";
-                dialog.SDCardFolder = "321ZYXWV";
-                dialog.VideoFrameRate = 15;
-                dialog.AudioChannel = 1;
+                dialog.Prefix = "a1";
+                Answer(m => m.GetType().Name == "MessageBoxForm", m =>
+                {
+                    message = Message(m);
+                    m.Close();
+                });
                 ((Button)dialog.AcceptButton).PerformClick();
+                Answer(o => o is OptionsDialog, o =>
+                {
+                    dialog.Prefix = "xyz";
+                    dialog.SDCardFolder = "321ZYXWV";
+                    dialog.VideoFrameRate = 15;
+                    dialog.AudioChannel = 1;
+                    ((Button)dialog.AcceptButton).PerformClick();
+                });
             });
             using (Show(page))
                 Click(page, "tsbOptions");
 
+            Assert.Equal(Resource("OptionsDialog_PrefixFormatExceptionString"), message);
             ToOptions options = new ToTaskManager().Options;
             Assert.Equal("XYZ", options.Prefix);
             Assert.Equal("321ZYXWV", options.SDCardFolder);
