@@ -114,6 +114,40 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         }
 
         [Fact]
+        public void FilesDroppedOnTheGridAreListed()
+        {
+            var page = new ToN3DSPage();
+            using (Show(page))
+            {
+                var grid = (DataGridView)page.Controls["dgvMain"];
+                var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { Clips.Make("left.avi", 320, 240, 2) }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
+                foreach (string handler in new[] { "OnDragEnter", "OnDragDrop" })
+                    typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { drop });
+
+                Assert.Equal(DragDropEffects.Copy, drop.Effect);
+                Assert.Equal(1, grid.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void AFileFFMpegCannotReadShowsTheFormatErrorAndStopsTheBatch()
+        {
+            string text = Path.Combine(Clips.Folder, "text.avi"), message = null;
+            File.WriteAllText(text, "not a video");
+            Answer(m => m.GetType().Name == "MessageBoxForm", m =>
+            {
+                message = Message(m);
+                m.Close();
+            });
+            var manager = new ToTaskManager();
+
+            manager.Add(new[] { text, Clips.Make("left.avi", 320, 240, 2) });
+
+            Assert.Equal(Resource("ToVideoTask_FormatErrorString"), message);
+            Assert.Empty(manager.Tasks);
+        }
+
+        [Fact]
         public void ThreeDCombinesTheTwoSelectedRowsAndSelectsTheCombinedRow()
         {
             var page = new ToN3DSPage();

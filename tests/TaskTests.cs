@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Xunit;
 
 namespace GalnoNor.N3DSCameraToolbox.Tests
@@ -43,15 +42,6 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             task.Combine(new ToVideoTask(Clips.Make("right.avi", 320, 240, 3)));
             task.Mode = ToVideoTask.VideoMode.LeftRight;
             Assert.Equal(ToVideoTask.VideoMode.Combine, task.Mode);
-        }
-
-        [Fact]
-        public void AFileFFMpegCannotReadThrowsFormatException()
-        {
-            string file = Path.Combine(Clips.Folder, "text.avi");
-            File.WriteAllText(file, "not a video");
-
-            Assert.Throws<FormatException>(() => new ToVideoTask(file));
         }
 
         [Fact]
