@@ -53,6 +53,29 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             Assert.True(File.Exists(Path.Combine(manager.Options.TargetDirectory, "TST_0002.avi")));
         }
 
+        /// <summary>The mean brightness of the first frame at x = 24 to 36, inside the bar that pillarboxes a 4:3 picture.</summary>
+        static double BarBrightness(ToTaskManager manager)
+        {
+            string part = Path.Combine(manager.Options.TargetDirectory, "TST_0001.avi"), strip = part + ".pgm";
+            Clips.Run("ffmpeg", string.Format("-v error -i \"{0}\" -vf crop=12:240:24:0 -frames:v 1 -pix_fmt gray \"{1}\"", part, strip));
+            byte[] pixels = File.ReadAllBytes(strip);
+            return pixels.Skip(pixels.Length - 12 * 240).Average(b => b);
+        }
+
+        [Fact]
+        public void FillStretchesTheClipOverTheFrameWhereKeepAspectLeavesBlackBars()
+        {
+            ToTaskManager fill = Manager(Clips.Make("c640.avi", 640, 480, 2)), keep = Manager(Clips.Make("c640.avi", 640, 480, 2));
+            fill.Options.CurrentStretchMode = ToOptions.StretchMode.Fill;
+            keep.Options.CurrentStretchMode = ToOptions.StretchMode.KeepAspect;
+
+            Convert(fill);
+            Convert(keep);
+
+            Assert.InRange(BarBrightness(fill), 40, 255);
+            Assert.InRange(BarBrightness(keep), 0, 20);
+        }
+
         [Fact]
         public void EveryThreeDModeGivesTwoVideoStreams()
         {
