@@ -9,7 +9,7 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
     public class ConvertTests
     {
         /// <summary>A manager whose options point at a new, empty target folder.</summary>
-        public static ToTaskManager Manager(params string[] clips)
+        internal static ToTaskManager Manager(params string[] clips)
         {
             var manager = new ToTaskManager();
             manager.Options.CurrentTargetDirectoryMode = ToOptions.TargetDirectoryMode.Dictionary;
@@ -20,7 +20,7 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         }
 
         /// <summary>Runs the conversion to its end; one that hangs, as on a message box, is stopped.</summary>
-        public static void Convert(ToTaskManager manager)
+        internal static void Convert(ToTaskManager manager)
         {
             using (var finished = new ManualResetEventSlim())
             {
@@ -34,7 +34,7 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         }
 
         /// <summary>ffprobe's codec and size of each stream, one line each.</summary>
-        public static string[] Streams(string filename)
+        internal static string[] Streams(string filename)
         {
             return Clips.Run("ffprobe", string.Format("-v error -show_entries stream=codec_name,width,height -of csv=p=0 \"{0}\"", filename))
                 .Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
