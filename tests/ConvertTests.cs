@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace GalnoNor.N3DSCameraToolbox.Tests
@@ -19,18 +22,31 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             return manager;
         }
 
-        /// <summary>Runs the conversion to its end; one that hangs, as on a message box, is stopped.</summary>
-        internal static void Convert(ToTaskManager manager)
+        /// <summary>
+        /// Runs the conversion to its end and returns the texts of the message boxes it showed,
+        /// closing each; one that hangs is stopped.
+        /// </summary>
+        internal static List<string> Convert(ToTaskManager manager)
         {
+            var messages = new List<string>();
             using (var finished = new ManualResetEventSlim())
             {
                 manager.TaskFinished += delegate { finished.Set(); };
                 manager.Start();
-                bool done = finished.Wait(TimeSpan.FromMinutes(2));
-                if (!done)
+                Stopwatch watch = Stopwatch.StartNew();
+                while (!finished.Wait(100) && watch.Elapsed < TimeSpan.FromMinutes(2))
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                    if (box == null)
+                        continue;
+                    messages.Add(PageTests.Message(box));
+                    box.Invoke(new Action(box.Close));
+                }
+                if (!finished.IsSet)
                     manager.Stop();
-                Assert.True(done, "conversion hung: " + string.Join("\n", FFMpeg.Log.Where(l => l != null).Reverse().Take(5)));
+                Assert.True(finished.IsSet, "conversion hung: " + string.Join("\n", messages));
             }
+            return messages;
         }
 
         /// <summary>ffprobe's codec and size of each stream, one line each.</summary>
@@ -45,8 +61,8 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         {
             ToTaskManager manager = Manager(Clips.Make("c640.avi", 640, 480, 2));
 
-            Convert(manager);
-            Convert(manager);
+            Assert.Empty(Convert(manager));
+            Assert.Empty(Convert(manager));
 
             string first = Path.Combine(manager.Options.TargetDirectory, "TST_0001.avi");
             Assert.Equal(new[] { "mjpeg,400,240", "adpcm_ima_wav" }, Streams(first));
@@ -69,11 +85,25 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             fill.Options.CurrentStretchMode = ToOptions.StretchMode.Fill;
             keep.Options.CurrentStretchMode = ToOptions.StretchMode.KeepAspect;
 
-            Convert(fill);
-            Convert(keep);
+            Assert.Empty(Convert(fill));
+            Assert.Empty(Convert(keep));
 
             Assert.InRange(BarBrightness(fill), 40, 255);
             Assert.InRange(BarBrightness(keep), 0, 20);
+        }
+
+        [Fact]
+        public void AFailedConversionShowsFFMpegsLastLineAndWritesNoPart()
+        {
+            string clip = Path.Combine(Clips.Folder, "gone.avi");
+            File.Copy(Clips.Make("left.avi", 320, 240, 2), clip, true);
+            ToTaskManager manager = Manager(clip);
+            File.Delete(clip);
+
+            List<string> messages = Convert(manager);
+
+            Assert.Equal(new[] { string.Format(PageTests.Resource("ToVideoTask_FFMpegFailedString"), clip + ": No such file or directory") }, messages);
+            Assert.Empty(Directory.GetFiles(manager.Options.TargetDirectory));
         }
 
         [Fact]
@@ -85,7 +115,7 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             manager.Tasks[1].Mode = ToVideoTask.VideoMode.TopBottom;
             manager.Combine(manager.Tasks[2], manager.Tasks[3]);
 
-            Convert(manager);
+            Assert.Empty(Convert(manager));
 
             foreach (string part in new[] { "TST_0001.avi", "TST_0002.avi", "TST_0003.avi" })
                 Assert.Equal(new[] { "mjpeg,400,240", "adpcm_ima_wav", "mjpeg,400,240" }, Streams(Path.Combine(manager.Options.TargetDirectory, part)));
@@ -97,7 +127,7 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             ToTaskManager manager = Manager(Clips.Make("long.avi", 32, 24, 605, 1));
             manager.Options.VideoFrameRate = 1;
 
-            Convert(manager);
+            Assert.Empty(Convert(manager));
 
             Assert.Equal(new[] { "TST_0001.avi", "TST_0002.avi" }, Directory.GetFiles(manager.Options.TargetDirectory).Select(Path.GetFileName).OrderBy(n => n));
         }

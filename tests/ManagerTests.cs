@@ -55,7 +55,7 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
                 manager.Options.SDCardDrive = "T";
                 manager.Options.SDCardFolder = "100TESTS";
 
-                ConvertTests.Convert(manager);
+                Assert.Empty(ConvertTests.Convert(manager));
 
                 Assert.Equal(new[] { "mjpeg,400,240", "adpcm_ima_wav" }, ConvertTests.Streams(Path.GetFullPath(Path.Combine(card, "TST_0001.avi"))));
                 Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "TST_0001.avi")));

@@ -45,12 +45,12 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         }
 
         /// <summary>The text of Mono's message box.</summary>
-        static string Message(Form box)
+        internal static string Message(Form box)
         {
             return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
         }
 
-        static string Resource(string name)
+        internal static string Resource(string name)
         {
             return new ResourceManager("GalnoNor.N3DSCameraToolbox.Resource", typeof(FFMpeg).Assembly).GetString(name);
         }
