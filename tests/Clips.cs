@@ -19,6 +19,9 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         {
             Directory.CreateDirectory(Folder);
             FFMpeg.ExecutablePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FFMpeg.Executable);
+            // The display is opened here, as the program opens it at its start: opened first by a
+            // conversion thread's message box that Stop aborts, it would stay unusable.
+            new System.Windows.Forms.Control().Dispose();
         }
 
         /// <summary>A testsrc clip with a sine tone, made once per name.</summary>
