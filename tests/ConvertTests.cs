@@ -36,7 +36,7 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
                 Stopwatch watch = Stopwatch.StartNew();
                 while (!finished.Wait(100) && watch.Elapsed < TimeSpan.FromMinutes(2))
                 {
-                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => PageTests.IsMessageBox(f) && f.Visible);
                     if (box == null)
                         continue;
                     messages.Add(PageTests.Message(box));

@@ -44,10 +44,27 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
 
+        internal static bool IsMessageBox(Form form)
+        {
+            return form.GetType().Name == "MessageBoxForm";
+        }
+
         /// <summary>The text of Mono's message box.</summary>
         internal static string Message(Form box)
         {
             return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+        }
+
+        /// <summary>Closes the next message box once it is shown; the result gives its text.</summary>
+        static Func<string> AnswerMessageBox()
+        {
+            string text = null;
+            Answer(IsMessageBox, box =>
+            {
+                text = Message(box);
+                box.Close();
+            });
+            return () => text;
         }
 
         internal static string Resource(string name)
@@ -90,12 +107,8 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         {
             FFMpeg.Log.Clear();
             FFMpeg.Log.AddRange(new[] { "first line", "last line" });
-            string saved = Path.Combine(Clips.Folder, "saved.log"), shown = null;
-            Answer(f => f.GetType().Name == "MessageBoxForm", f =>
-            {
-                shown = Message(f);
-                f.Close();
-            });
+            string saved = Path.Combine(Clips.Folder, "saved.log");
+            Func<string> shown = AnswerMessageBox();
 
             using (var dialog = new FinishDialog())
             {
@@ -109,7 +122,7 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
                 Follow(dialog, "lklSaveLog");
             }
 
-            Assert.Equal(Resource("FinishDialog_SuggestionString"), shown);
+            Assert.Equal(Resource("FinishDialog_SuggestionString"), shown());
             Assert.Equal(new[] { "first line", "last line" }, File.ReadAllLines(saved));
         }
 
@@ -132,18 +145,14 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         [Fact]
         public void AFileFFMpegCannotReadShowsTheFormatErrorAndStopsTheBatch()
         {
-            string text = Path.Combine(Clips.Folder, "text.avi"), message = null;
+            string text = Path.Combine(Clips.Folder, "text.avi");
             File.WriteAllText(text, "not a video");
-            Answer(m => m.GetType().Name == "MessageBoxForm", m =>
-            {
-                message = Message(m);
-                m.Close();
-            });
+            Func<string> message = AnswerMessageBox();
             var manager = new ToTaskManager();
 
             manager.Add(new[] { text, Clips.Make("left.avi", 320, 240, 2) });
 
-            Assert.Equal(Resource("ToVideoTask_FormatErrorString"), message);
+            Assert.Equal(Resource("ToVideoTask_FormatErrorString"), message());
             Assert.Empty(manager.Tasks);
         }
 
@@ -198,16 +207,12 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         {
             var page = new ToN3DSPage();
             page.Manager.Options.TargetDirectory = Clips.Folder;
-            string message = null;
+            Func<string> message = null;
             Answer(f => f is OptionsDialog, f =>
             {
                 var dialog = (OptionsDialog)f;
                 dialog.Prefix = "a1";
-                Answer(m => m.GetType().Name == "MessageBoxForm", m =>
-                {
-                    message = Message(m);
-                    m.Close();
-                });
+                message = AnswerMessageBox();
                 ((Button)dialog.AcceptButton).PerformClick();
                 Answer(o => o is OptionsDialog, o =>
                 {
@@ -221,7 +226,7 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             using (Show(page))
                 Click(page, "tsbOptions");
 
-            Assert.Equal(Resource("OptionsDialog_PrefixFormatExceptionString"), message);
+            Assert.Equal(Resource("OptionsDialog_PrefixFormatExceptionString"), message());
             ToOptions options = new ToTaskManager().Options;
             Assert.Equal("XYZ", options.Prefix);
             Assert.Equal("321ZYXWV", options.SDCardFolder);
