@@ -65,14 +65,16 @@ namespace GalnoNor.N3DSCameraToolbox
 
 		public void Combine(ToVideoTask task1, ToVideoTask task2)
 		{
-			// Combine and Split do not check IsConverting, unlike Add, Remove and New.
-			task1.Combine(task2);
-			Tasks.Remove(task2);
+			if (!IsConverting)
+			{
+				task1.Combine(task2);
+				Tasks.Remove(task2);
+			}
 		}
 
 		public void Split(ToVideoTask task)
 		{
-			if (task.Mode == ToVideoTask.VideoMode.Combine)
+			if (!IsConverting && task.Mode == ToVideoTask.VideoMode.Combine)
 			{
 				try
 				{

@@ -23,9 +23,9 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         }
 
         [Fact]
-        public void StopEndsFFMpegAndTheThreadWhileNewAndRemoveWaitForTheEnd()
+        public void StopEndsFFMpegAndTheThreadWhileNewRemoveAnd3DWaitForTheEnd()
         {
-            ToTaskManager manager = ConvertTests.Manager(Clips.Make("long.avi", 32, 24, 605, 1));
+            ToTaskManager manager = ConvertTests.Manager(Clips.Make("long.avi", 32, 24, 605, 1), Clips.Make("left.avi", 320, 240, 2));
             manager.Options.VideoFrameRate = 30;
             int[] converters = null;
             manager.Start();
@@ -34,7 +34,8 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
 
             manager.New();
             manager.Remove(manager.Tasks[0]);
-            Assert.Single(manager.Tasks);
+            manager.Combine(manager.Tasks[0], manager.Tasks[1]);
+            Assert.Equal(2, manager.Tasks.Count);
             manager.Stop();
 
             Assert.False(manager.IsConverting);
