@@ -382,8 +382,9 @@ namespace GalnoNor.N3DSCameraToolbox
 												// The folder is checked again before each copy,
 												// because the card may have been removed during the
 												// conversion. The part is then left in the temp
-												// folder, and Index is not advanced, so the next
-												// piece reuses and overwrites that number.
+												// folder under its number, and Index still advances,
+												// so the next piece does not overwrite it.
+												Index++;
 												continue;
 											}
 
@@ -538,6 +539,7 @@ namespace GalnoNor.N3DSCameraToolbox
 											{
 												if (!CreateSDFolder())
 												{
+													Index++;
 													continue;
 												}
 
@@ -703,6 +705,7 @@ namespace GalnoNor.N3DSCameraToolbox
 											{
 												if (!CreateSDFolder())
 												{
+													Index++;
 													continue;
 												}
 
@@ -867,6 +870,7 @@ namespace GalnoNor.N3DSCameraToolbox
 											{
 												if (!CreateSDFolder())
 												{
+													Index++;
 													continue;
 												}
 

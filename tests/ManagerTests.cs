@@ -44,11 +44,12 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
         }
 
         [Fact]
-        public void SDCardModeCopiesThePartToTheCardFolderAndDeletesTheTempCopy()
+        public void SDCardModeCopiesThePartToTheCardFolderAndDeletesTheTempCopyOrKeepsEveryPartWhenTheCardIsGone()
         {
             string working = Environment.CurrentDirectory;
             Environment.CurrentDirectory = Clips.Folder;
             string card = "T:\\DCIM\\100TESTS";
+            string[] kept = { Path.Combine(Path.GetTempPath(), "TST_0002.avi"), Path.Combine(Path.GetTempPath(), "TST_0003.avi") };
             try
             {
                 ToTaskManager manager = ConvertTests.Manager(Clips.Make("left.avi", 320, 240, 2));
@@ -60,11 +61,28 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
 
                 Assert.Equal(new[] { "mjpeg,400,240", "adpcm_ima_wav" }, ConvertTests.Streams(Path.GetFullPath(Path.Combine(card, "TST_0001.avi"))));
                 Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "TST_0001.avi")));
+
+                // The card goes while a clip of two parts is converted: a file stands where its folder was.
+                manager.New();
+                manager.Add(new[] { Clips.Make("long.avi", 32, 24, 605, 1) });
+                manager.Options.VideoFrameRate = 1;
+                new Thread(() =>
+                {
+                    SpinWait.SpinUntil(() => Process.GetProcessesByName("ffmpeg").Any(), TimeSpan.FromSeconds(30));
+                    Directory.Delete(card, true);
+                    File.WriteAllText(card, "");
+                }).Start();
+
+                Assert.Equal(new[] { PageTests.Resource("ToVideoTask_DirectoryNotFoundString"), PageTests.Resource("ToVideoTask_DirectoryNotFoundString") }, ConvertTests.Convert(manager));
+                Assert.True(kept.All(File.Exists));
             }
             finally
             {
                 if (Directory.Exists(card))
                     Directory.Delete(card, true);
+                File.Delete(card);
+                foreach (string part in kept)
+                    File.Delete(part);
                 Environment.CurrentDirectory = working;
             }
         }
