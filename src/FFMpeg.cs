@@ -91,13 +91,15 @@ namespace GalnoNor.N3DSCameraToolbox
                 return;
             if (e.Data.Contains("Duration:"))
             {
-                // Skips the nine characters of "Duration:"; the value runs to the next comma and
-                // is read with TimeSpan.Parse, so a line without a comma after it throws inside
-                // the handler.
+                // Skips the nine characters of "Duration:"; the value runs to the next comma, so a
+                // line without a comma after it throws inside the handler. A length the converter
+                // gives as "N/A" reads as zero, as if no duration was found.
                 int start = e.Data.IndexOf("Duration:") + 9;
                 int end = e.Data.IndexOf(",", start);
                 string timespan = e.Data.Substring(start, end - start);
-                CurrentMediaInfo.Length = TimeSpan.Parse(timespan);
+                TimeSpan length;
+                TimeSpan.TryParse(timespan, out length);
+                CurrentMediaInfo.Length = length;
             }
             else if ((e.Data.Contains("Stream #0:")) && (e.Data.Contains("Video:")) && (e.Data.IndexOf("Stream #0:") < e.Data.IndexOf("Video:")))
             {

@@ -154,6 +154,14 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
 
             Assert.Equal(Resource("ToVideoTask_FormatErrorString"), message());
             Assert.Empty(manager.Tasks);
+
+            // A raw stream, whose length ffmpeg gives as N/A, can't be trimmed either.
+            string raw = Path.Combine(Clips.Folder, "raw.m4v");
+            Clips.Run("ffmpeg", "-v error -y -f lavfi -i testsrc=size=320x240:rate=10:duration=2 -c:v mpeg4 -f m4v \"" + raw + "\"");
+            message = AnswerMessageBox();
+            manager.Add(new[] { raw });
+            Assert.Equal(Resource("ToVideoTask_FormatErrorString"), message());
+            Assert.Empty(manager.Tasks);
         }
 
         [Fact]
