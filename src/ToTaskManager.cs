@@ -968,7 +968,10 @@ namespace GalnoNor.N3DSCameraToolbox
 				ConvertingTask = null;
 				ConvertThread = null;
 
-				StreamWriter outputFile = new StreamWriter(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"GalnoNor\N3DS Camera Toolbox\FFMpeg.log"));
+				// The folder is made first, as it is missing until the options are saved.
+				string LogFilename = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"GalnoNor\N3DS Camera Toolbox\FFMpeg.log");
+				Directory.CreateDirectory(Path.GetDirectoryName(LogFilename));
+				StreamWriter outputFile = new StreamWriter(LogFilename);
 
 				try
 				{

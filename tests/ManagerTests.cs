@@ -36,10 +36,15 @@ namespace GalnoNor.N3DSCameraToolbox.Tests
             manager.Remove(manager.Tasks[0]);
             manager.Combine(manager.Tasks[0], manager.Tasks[1]);
             Assert.Equal(2, manager.Tasks.Count);
+            // The options were never saved, so the log's folder is missing.
+            string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Clips.Folder, "config"));
             manager.Stop();
 
             Assert.False(manager.IsConverting);
             Assert.True(thread.Join(TimeSpan.FromSeconds(10)));
+            Assert.True(File.Exists(Path.Combine(Clips.Folder, "config", @"GalnoNor\N3DS Camera Toolbox\FFMpeg.log")));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             Assert.True(SpinWait.SpinUntil(() => !Process.GetProcessesByName("ffmpeg").Any(p => converters.Contains(p.Id)), TimeSpan.FromSeconds(10)));
         }
 
