@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Diagnostics;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace GalnoNor.N3DSCameraToolbox
@@ -25,7 +26,7 @@ namespace GalnoNor.N3DSCameraToolbox
             {
                 return false;
             }
-            CurrentProcess = new Process();
+            Process process = CurrentProcess = new Process();
 			try
             {
                 CurrentProcess.StartInfo.FileName = ExecutablePath;
@@ -54,6 +55,9 @@ namespace GalnoNor.N3DSCameraToolbox
 					CurrentProcess = null;
 					result = true;
 				}
+				// A run that ended releases its process; a stopped one is left to the garbage
+				// collector, as its output may still be arriving.
+				process.Dispose();
             }
             catch
             {
@@ -200,7 +204,7 @@ namespace GalnoNor.N3DSCameraToolbox
             CurrentTime = TimeSpan.Zero;
             // The format string uses hh:mm:ss, so fractions of a second in start and length are
             // dropped.
-            return RunFFMpeg(string.Format("-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},pad={5}:{6}:{7}:{8}:black -acodec adpcm_ima_wav -ac {9} -b:a {10}k -ar {11} -ss {12:hh\\:mm\\:ss} -t {13:hh\\:mm\\:ss} \"{14}\"",
+            return RunFFMpeg(string.Format(CultureInfo.InvariantCulture, "-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},pad={5}:{6}:{7}:{8}:black -acodec adpcm_ima_wav -ac {9} -b:a {10}k -ar {11} -ss {12:hh\\:mm\\:ss} -t {13:hh\\:mm\\:ss} \"{14}\"",
                 inputFilename, region.Width, region.Height, frameRate, quality, resolution.Width, resolution.Height, region.Left, region.Top, channel, audioBitRate, sample, start, length, outputFilename),
                 ConvertHandler);
         }
@@ -208,7 +212,7 @@ namespace GalnoNor.N3DSCameraToolbox
         public static bool Convert(string inputFilename, string outputFilename, Size resolution, Rectangle region, float frameRate, int quality, TimeSpan start, TimeSpan length)
         {
             CurrentTime = TimeSpan.Zero;
-            return RunFFMpeg(string.Format("-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},pad={5}:{6}:{7}:{8}:black -an -ss {9:hh\\:mm\\:ss} -t {10:hh\\:mm\\:ss} \"{11}\"",
+            return RunFFMpeg(string.Format(CultureInfo.InvariantCulture, "-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},pad={5}:{6}:{7}:{8}:black -an -ss {9:hh\\:mm\\:ss} -t {10:hh\\:mm\\:ss} \"{11}\"",
                 inputFilename, region.Width, region.Height, frameRate, quality, resolution.Width, resolution.Height, region.Left, region.Top, start, length, outputFilename),
                 ConvertHandler);
         }
@@ -216,7 +220,7 @@ namespace GalnoNor.N3DSCameraToolbox
         public static bool Convert(string inputFilename, string outputFilename, Size resolution, Rectangle crop, Rectangle region, float frameRate, int quality, int channel, int audioBitRate, int sample, TimeSpan start, TimeSpan length)
         {
             CurrentTime = TimeSpan.Zero;
-            return RunFFMpeg(string.Format("-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},crop={5}:{6}:{7}:{8},pad={9}:{10}:{11}:{12}:black -acodec adpcm_ima_wav -ac {13} -b:a {14}k -ar {15} -ss {16:hh\\:mm\\:ss} -t {17:hh\\:mm\\:ss} \"{18}\"",
+            return RunFFMpeg(string.Format(CultureInfo.InvariantCulture, "-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},crop={5}:{6}:{7}:{8},pad={9}:{10}:{11}:{12}:black -acodec adpcm_ima_wav -ac {13} -b:a {14}k -ar {15} -ss {16:hh\\:mm\\:ss} -t {17:hh\\:mm\\:ss} \"{18}\"",
                 inputFilename, region.Width, region.Height, frameRate, quality, crop.Width, crop.Height, crop.Left, crop.Top, resolution.Width, resolution.Height, region.Left, region.Top, channel, audioBitRate, sample, start, length, outputFilename),
                 ConvertHandler);
         }
@@ -224,7 +228,7 @@ namespace GalnoNor.N3DSCameraToolbox
         public static bool Convert(string inputFilename, string outputFilename, Size resolution, Rectangle crop, Rectangle region, float frameRate, int quality, TimeSpan start, TimeSpan length)
         {
             CurrentTime = TimeSpan.Zero;
-            return RunFFMpeg(string.Format("-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},crop={5}:{6}:{7}:{8},pad={9}:{10}:{11}:{12}:black -an -ss {13:hh\\:mm\\:ss} -t {14:hh\\:mm\\:ss} \"{15}\"",
+            return RunFFMpeg(string.Format(CultureInfo.InvariantCulture, "-y -i \"{0}\" -aspect 2:1 -r {3} -vcodec mjpeg -qscale {4} -vf scale={1}:{2},crop={5}:{6}:{7}:{8},pad={9}:{10}:{11}:{12}:black -an -ss {13:hh\\:mm\\:ss} -t {14:hh\\:mm\\:ss} \"{15}\"",
                 inputFilename, region.Width, region.Height, frameRate, quality, crop.Width, crop.Height, crop.Left, crop.Top, resolution.Width, resolution.Height, region.Left, region.Top, start, length, outputFilename),
                 ConvertHandler);
         }
@@ -249,8 +253,10 @@ namespace GalnoNor.N3DSCameraToolbox
 
         private static void ConvertHandler(object sender, DataReceivedEventArgs e)
 		{
-			// Every line is logged, including null, which arrives when the stream closes.
-			Log.Add(e.Data);
+			// Every line is logged, including null, which arrives when the stream closes. Output and
+			// error arrive on two threads, so each line is added under the log's lock.
+			lock (Log)
+				Log.Add(e.Data);
 			if (string.IsNullOrWhiteSpace(e.Data))
 				return;
 			if ((e.Data.Contains("frame=")) && (e.Data.Contains("time=")))
@@ -266,8 +272,16 @@ namespace GalnoNor.N3DSCameraToolbox
 
 		public static void Kill()
 		{
-			if (CurrentProcess != null && !CurrentProcess.HasExited)
-				CurrentProcess.Kill();
+			// The run may end and clear or release its process between the check and the kill.
+			Process process = CurrentProcess;
+			try
+			{
+				if (process != null && !process.HasExited)
+					process.Kill();
+			}
+			catch (InvalidOperationException)
+			{
+			}
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.IO;
@@ -47,11 +48,11 @@ namespace GalnoNor.N3DSCameraToolbox
             }
             set
             {
-                // Only a name already in the list is selected; any other value is ignored and the
-                // current selection stays.
-                if (cbbSD.Items.Contains(value))
+                // The drive letter gets back the ":\" that the getter cut. Only a name already in
+                // the list is selected; any other value is ignored and the current selection stays.
+                if (cbbSD.Items.Contains(value + ":\\"))
                 {
-                    cbbSD.SelectedItem = value;
+                    cbbSD.SelectedItem = value + ":\\";
                 }
             }
         }
@@ -90,7 +91,7 @@ namespace GalnoNor.N3DSCameraToolbox
         /// <summary>
         /// Video frame rate
         /// </summary>
-        public float VideoFrameRate { get { return float.Parse((cbbRate.SelectedItem as string)); } set { cbbRate.SelectedItem = value.ToString("0.##"); } }
+        public float VideoFrameRate { get { return float.Parse((cbbRate.SelectedItem as string), CultureInfo.InvariantCulture); } set { cbbRate.SelectedItem = value.ToString("0.##", CultureInfo.InvariantCulture); } }
         /// <summary>
         /// Audio channel
         /// </summary>

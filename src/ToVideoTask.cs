@@ -392,15 +392,20 @@ namespace GalnoNor.N3DSCameraToolbox
 				throw new ArgumentException();
 			}
 
-			// Opens the second file as its own job first, so a FormatException leaves this job
-			// unchanged.
+			// Opens the second file as its own job and reads the first one again before anything
+			// changes, so a FormatException leaves this job unchanged.
 			ToVideoTask task = new ToVideoTask(Filename2);
 
-			Filename2 = null;
-			
 			// Restores this file's own length and resolution, which Combine may have lowered; the
 			// trim range keeps its merged values.
 			FFMpeg.MediaInfo info = FFMpeg.GetInfo(Filename1);
+
+			if (info == null)
+			{
+				throw new FormatException();
+			}
+
+			Filename2 = null;
 
 			Resolution = info.Resolution;
 			Length = info.Length;
