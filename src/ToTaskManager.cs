@@ -973,9 +973,15 @@ namespace GalnoNor.N3DSCameraToolbox
 				Directory.CreateDirectory(Path.GetDirectoryName(LogFilename));
 				StreamWriter outputFile = new StreamWriter(LogFilename);
 
+				// The copy is taken under the log's lock, as the killed process's last lines are
+				// added under it.
+				string[] Lines;
+				lock (FFMpeg.Log)
+					Lines = FFMpeg.Log.ToArray();
+
 				try
 				{
-					foreach (string line in FFMpeg.Log.ToArray())
+					foreach (string line in Lines)
 					{
 						outputFile.WriteLine(line);
 					}
