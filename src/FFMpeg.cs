@@ -19,7 +19,7 @@ namespace GalnoNor.N3DSCameraToolbox
 
         public static bool RunFFMpeg(string argument, DataReceivedEventHandler handler)
         {
-            bool result = false;
+            bool failed = false;
             // Only one process runs at a time; a second call while one is active fails at once
             // instead of waiting.
             if (CurrentProcess != null)
@@ -33,9 +33,9 @@ namespace GalnoNor.N3DSCameraToolbox
                 CurrentProcess.StartInfo.Arguments = argument;
                 CurrentProcess.StartInfo.UseShellExecute = false;
                 CurrentProcess.StartInfo.RedirectStandardInput = true;
-                CurrentProcess.OutputDataReceived += new DataReceivedEventHandler(handler);
+                CurrentProcess.OutputDataReceived += handler;
                 CurrentProcess.StartInfo.RedirectStandardOutput = true;
-                CurrentProcess.ErrorDataReceived += new DataReceivedEventHandler(handler);
+                CurrentProcess.ErrorDataReceived += handler;
                 CurrentProcess.StartInfo.RedirectStandardError = true;
                 CurrentProcess.StartInfo.CreateNoWindow = true;
 
@@ -53,7 +53,7 @@ namespace GalnoNor.N3DSCameraToolbox
 				if (CurrentProcess.ExitCode != 0)
 				{
 					CurrentProcess = null;
-					result = true;
+					failed = true;
 				}
 				// A run that ended releases its process; a stopped one is left to the garbage
 				// collector, as its output may still be arriving.
@@ -69,7 +69,7 @@ namespace GalnoNor.N3DSCameraToolbox
             {
                 CurrentProcess = null;
             }
-            return (!result);
+            return (!failed);
         }
 
         /// <summary>
@@ -118,53 +118,53 @@ namespace GalnoNor.N3DSCameraToolbox
                 }
                 string videostream = e.Data.Substring(start1, end1 - start1);
                 int ivideostream = int.Parse(videostream);
-                string[] m = e.Data.Substring(e.Data.IndexOf("Video:") + 6).Split(',');
-                foreach (string s in m)
+                string[] fields = e.Data.Substring(e.Data.IndexOf("Video:") + 6).Split(',');
+                foreach (string s in fields)
                 {
-                    string rs = s.Trim();
-                    if (rs.Contains('x'))
+                    string field = s.Trim();
+                    if (field.Contains('x'))
                     {
-                        int ax = rs.IndexOf('x');
-                        int bx = ax;
-                        int cx = ax;
-                        for (int i = bx - 1; i >= 0; i--)
+                        int xIndex = field.IndexOf('x');
+                        int widthStart = xIndex;
+                        int heightEnd = xIndex;
+                        for (int i = widthStart - 1; i >= 0; i--)
                         {
-                            if (!char.IsDigit(rs, i))
+                            if (!char.IsDigit(field, i))
                                 break;
-                            bx--;
+                            widthStart--;
                         }
-                        for (int i = cx + 1; i < rs.Length; i++)
+                        for (int i = heightEnd + 1; i < field.Length; i++)
                         {
-                            if (!char.IsDigit(rs, i))
+                            if (!char.IsDigit(field, i))
                                 break;
-                            cx++;
+                            heightEnd++;
                         }
                         // Accepts only a token that starts with the digits and has digits on both
                         // sides of the 'x', so "1280x720" gives 1280 by 720 while a codec tag such
                         // as "0x31637661" fails because it starts "0x".
-                        if ((bx == 0) && (bx < ax) && (ax < cx))
+                        if ((widthStart == 0) && (widthStart < xIndex) && (xIndex < heightEnd))
                         {
-                            int ww = int.Parse(rs.Substring(bx, ax - bx));
-                            // cx is the index of the last height digit, so cx - ax is the digit
-                            // count: for "1280x720", ax = 4 and cx = 7, which reads three
-                            // characters, "720".
-                            int hh = int.Parse(rs.Substring(ax + 1, cx - ax));
-                            if ((ww > 0) && (hh > 0))
+                            int width = int.Parse(field.Substring(widthStart, xIndex - widthStart));
+                            // heightEnd is the index of the last height digit, so heightEnd -
+                            // xIndex is the digit count: for "1280x720", xIndex = 4 and
+                            // heightEnd = 7, which reads three characters, "720".
+                            int height = int.Parse(field.Substring(xIndex + 1, heightEnd - xIndex));
+                            if ((width > 0) && (height > 0))
                             {
                                 if (CurrentMediaInfo.Resolution == Size.Empty)
                                 {
-                                    CurrentMediaInfo.Resolution = new Size(ww, hh);
+                                    CurrentMediaInfo.Resolution = new Size(width, height);
                                     CurrentMediaInfo.Videos.Add(ivideostream);
                                     return;
                                 }
-                                else if (CurrentMediaInfo.Resolution.Width * CurrentMediaInfo.Resolution.Height < ww * hh)
+                                else if (CurrentMediaInfo.Resolution.Width * CurrentMediaInfo.Resolution.Height < width * height)
                                 {
-                                    CurrentMediaInfo.Resolution = new Size(ww, hh);
+                                    CurrentMediaInfo.Resolution = new Size(width, height);
                                     CurrentMediaInfo.Videos.Clear();
                                     CurrentMediaInfo.Videos.Add(ivideostream);
                                     return;
                                 }
-                                else if ((CurrentMediaInfo.Resolution.Width == ww) && (CurrentMediaInfo.Resolution.Height == hh))
+                                else if ((CurrentMediaInfo.Resolution.Width == width) && (CurrentMediaInfo.Resolution.Height == height))
                                 {
                                     CurrentMediaInfo.Videos.Add(ivideostream);
                                     return;
