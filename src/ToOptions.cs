@@ -49,8 +49,8 @@ namespace GalnoNor.N3DSCameraToolbox
             ToOptions result = new ToOptions();
             try
             {
-                using (FileStream filesream = new FileStream(filename, FileMode.Open))
-                using (XmlReader reader = XmlReader.Create(filesream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
+                using (FileStream fileStream = new FileStream(filename, FileMode.Open))
+                using (XmlReader reader = XmlReader.Create(fileStream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
                 {
 
                     XmlSerializer xs = new XmlSerializer(typeof(ToOptions));
@@ -72,10 +72,10 @@ namespace GalnoNor.N3DSCameraToolbox
                 Directory.CreateDirectory(Path.GetDirectoryName(filename));
             // FileMode.Create truncates an existing file, so what is written fully replaces the
             // old settings.
-            using (FileStream filesream = new FileStream(filename, FileMode.Create))
+            using (FileStream fileStream = new FileStream(filename, FileMode.Create))
             {
                 XmlSerializer xs = new XmlSerializer(typeof(ToOptions));
-                xs.Serialize(filesream, this);
+                xs.Serialize(fileStream, this);
             }
         }
 
