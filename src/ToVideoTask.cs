@@ -51,12 +51,12 @@ namespace GalnoNor.N3DSCameraToolbox
 		{
 			if (_mode == VideoMode.Combine)
 			{
-				int c = TextRenderer.MeasureText(" ", font).Width;
-				int l = TextRenderer.MeasureText(string.Format(Resource.ToVideoTask_FilenameLeftString, string.Empty), font).Width;
+				int spaceWidth = TextRenderer.MeasureText(" ", font).Width;
+				int leftLabelWidth = TextRenderer.MeasureText(string.Format(Resource.ToVideoTask_FilenameLeftString, string.Empty), font).Width;
 
 				// Each eye gets half the width, less the separating space and its label. With
 				// width 400, space 4 and label 60: (400 - 4) / 2 - 60 = 138 pixels for the name.
-				int max = (width - c) / 2 - l;
+				int max = (width - spaceWidth) / 2 - leftLabelWidth;
 
 				string filenameLeft;
 
@@ -87,9 +87,9 @@ namespace GalnoNor.N3DSCameraToolbox
 					filenameLeft = string.Empty;
 				}
 
-				int r = TextRenderer.MeasureText(string.Format(Resource.ToVideoTask_FilenameRightString, string.Empty), font).Width;
+				int rightLabelWidth = TextRenderer.MeasureText(string.Format(Resource.ToVideoTask_FilenameRightString, string.Empty), font).Width;
 
-				max = (width - c) / 2 - r;
+				max = (width - spaceWidth) / 2 - rightLabelWidth;
 
 				string filenameRight;
 
@@ -123,18 +123,18 @@ namespace GalnoNor.N3DSCameraToolbox
 			{
 				if (Switch)
 				{
-					int r = TextRenderer.MeasureText(" <->", font).Width;
+					int markerWidth = TextRenderer.MeasureText(" <->", font).Width;
 
 					string filenameLeft = string.Copy(Filename1);
 
 					// When the marker is wider than the whole width, the name still gets the full
 					// width, so the result can overflow.
-					if (r < width)
+					if (markerWidth < width)
 					{
 						TextRenderer.MeasureText(
 							filenameLeft,
 							font,
-							new Size(width - r, 0),
+							new Size(width - markerWidth, 0),
 							TextFormatFlags.EndEllipsis | TextFormatFlags.ModifyString | TextFormatFlags.PathEllipsis);
 					}
 					else
@@ -217,8 +217,7 @@ namespace GalnoNor.N3DSCameraToolbox
 		}
 		public static VideoMode VideoModeParse(string s)
 		{
-			Array a = Enum.GetValues(typeof(VideoMode));
-			foreach (VideoMode m in a)
+			foreach (VideoMode m in Enum.GetValues(typeof(VideoMode)))
 			{
 				if (Resource.ResourceManager.GetString(string.Format("ToVideoTask_VideoMode_{0}String", m)) == s)
 				{
