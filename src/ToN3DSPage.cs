@@ -23,8 +23,7 @@ namespace GalnoNor.N3DSCameraToolbox
 
             // Every enum value is added so any Mode held by a bound task is a valid item for the
             // combo box column.
-            Array array = Enum.GetValues(typeof(ToVideoTask.VideoMode));
-            foreach (ToVideoTask.VideoMode mode in array)
+            foreach (ToVideoTask.VideoMode mode in Enum.GetValues(typeof(ToVideoTask.VideoMode)))
             {
                 dgvcbbcMode.Items.Add(mode);
             }
@@ -202,8 +201,8 @@ namespace GalnoNor.N3DSCameraToolbox
 
         private void dgvMain_DragEnter(object sender, DragEventArgs e)
         {
-            string[] FileName = (string[])e.Data.GetData(DataFormats.FileDrop);
-            if (FileName != null)
+            string[] FileNames = (string[])e.Data.GetData(DataFormats.FileDrop);
+            if (FileNames != null)
             {
                 // Only file drops get an effect; anything else keeps None and is not dropped.
                 e.Effect = DragDropEffects.Copy;
@@ -212,8 +211,8 @@ namespace GalnoNor.N3DSCameraToolbox
 
         private void dgvMain_DragDrop(object sender, DragEventArgs e)
         {
-            string[] FileName = (string[])e.Data.GetData(DataFormats.FileDrop);
-            Manager.Add(FileName);
+            string[] FileNames = (string[])e.Data.GetData(DataFormats.FileDrop);
+            Manager.Add(FileNames);
             this.bsConversionTask.ResetBindings(false);
         }
 
